@@ -31,4 +31,4 @@ Console.WriteLine($"Loaded {plugin.GUID} {plugin.Version}");
 Console.WriteLine($"Entity states added: {string.Join(", ", ContentAddition.entityStates.Select(type => type.Name))}");
 Console.WriteLine($"Scorchling: cost {Load<SpawnCard>(RoR2_DLC2_Scorchling.cscScorchling_asset).directorCreditCost}, health {scorchling.baseMaxHealth} (+{scorchling.levelMaxHealth} a level), speed {scorchling.baseMoveSpeed}");
 Console.WriteLine($"Child: cost {Load<SpawnCard>(RoR2_DLC2_Child.cscChild_asset).directorCreditCost}, health {child.baseMaxHealth} (+{child.levelMaxHealth} a level), speed {child.baseMoveSpeed}");
-Console.WriteLine($"Halcyonite: acceleration {halcyonite.acceleration}");
+Console.WriteLine($"Halcyonite: base acceleration {halcyonite.baseAcceleration}");

@@ -3,7 +3,8 @@
  * fires one arcing projectile partway through it and returns to the main state. OnEnter fixes the
  * timings and the target once. FixedUpdate then steps through start-spit, fire and exit by
  * fixedAge, and Spit, run only where the state has authority, works out the launch velocity. When
- * the state is entered while burrowed, it sets earlyExit and none of these steps run.
+ * the state is entered while burrowed, it sets earlyExit, none of these steps run and the machine
+ * goes back to the main state.
  */
 using RoR2;
 using RoR2.CharacterAI;
@@ -63,6 +64,7 @@ namespace SeekerEnemiesTweaks
             base.FixedUpdate();
             if (earlyExit)
             {
+                outer.SetNextStateToMain();
                 return;
             }
 

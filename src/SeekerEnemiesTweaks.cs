@@ -167,7 +167,7 @@ namespace SeekerEnemiesTweaks
             // prefab's values.
             if ((bool)halcyoniteBody && halcyoniteBody.TryGetComponent<CharacterBody>(out var component3))
             {
-                component3.acceleration = 22f;
+                component3.baseAcceleration = 22f;
             }
 
             EntityStateConfiguration triLaser = Addressables.LoadAssetAsync<EntityStateConfiguration>(RoR2_DLC2_Halcyonite.EntityStates_HalcyoniteMonster_TriLaser_asset).WaitForCompletion();
@@ -417,7 +417,6 @@ namespace SeekerEnemiesTweaks
                 }
 
                 self.characterBody.SetAimTimer(self.breachToBurrow);
-                self.breachPosition = self.characterBody.footPosition;
                 if (self.isAuthority)
                 {
                     TeleportHelper.TeleportBody(new TeleportHelper.TeleportBodyArgs

@@ -100,7 +100,6 @@ namespace RoR2
         public float levelMaxHealth;
         public float levelDamage;
         public float baseAcceleration;
-        public float acceleration;
         public float damage;
         public float crit;
         public bool isSprinting;

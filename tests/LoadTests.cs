@@ -77,7 +77,7 @@ namespace SeekerEnemiesTweaks.Tests
         public void HalcyoniteTuning()
         {
             GameObject body = Prefab(HalcyoniteBody_prefab);
-            Assert.Equal(22f, body.GetComponent<CharacterBody>().acceleration);
+            Assert.Equal(22f, body.GetComponent<CharacterBody>().baseAcceleration);
             Assert.Equal(3f, Field(EntityStates_HalcyoniteMonster_TriLaser_asset, "blastRadius"));
             Assert.Equal(2f, Field(EntityStates_HalcyoniteMonster_ChargeTriLaser_asset, "baseDuration"));
             Assert.Equal(33f, Field(EntityStates_HalcyoniteMonster_WhirlwindPersuitCycle_asset, "dashSpeedCoefficient"));
@@ -138,12 +138,13 @@ namespace SeekerEnemiesTweaks.Tests
             Asset<EntityStateConfiguration>(EntityStates_HalcyoniteMonster_TriLaser_asset).serializedFieldsCollection.GetOrCreateField("blastRadius").fieldValue.stringValue = "0";
             Plugin.halcyoniteBody = new GameObject("BodyWithoutCharacterBody");
             locator.modelTransform = bareModel.transform;
-            body.GetComponent<CharacterBody>().acceleration = 5f;
+            float acceleration = body.GetComponent<CharacterBody>().baseAcceleration;
+            body.GetComponent<CharacterBody>().baseAcceleration = 5f;
             try
             {
                 Plugin.Awake();
 
-                Assert.Equal(5f, body.GetComponent<CharacterBody>().acceleration);
+                Assert.Equal(5f, body.GetComponent<CharacterBody>().baseAcceleration);
                 Assert.Equal(3f, Field(EntityStates_HalcyoniteMonster_TriLaser_asset, "blastRadius"));
                 Assert.Equal(new Vector3(15f, 0.5f, 11f), slash.localScale);
             }
@@ -151,7 +152,7 @@ namespace SeekerEnemiesTweaks.Tests
             {
                 Plugin.halcyoniteBody = body;
                 locator.modelTransform = model;
-                body.GetComponent<CharacterBody>().acceleration = 22f;
+                body.GetComponent<CharacterBody>().baseAcceleration = acceleration;
                 // The second Awake grounded the scorchling a second time.
                 foreach (ScorchlingGrounding extra in Prefab(ScorchlingBody_prefab).GetComponents<ScorchlingGrounding>().Skip(1))
                 {

@@ -130,19 +130,19 @@ namespace SeekerEnemiesTweaks.Tests
         }
 
         [Fact]
-        public void LavaBombEnteredBurrowedFiresNothingAndStays()
+        public void LavaBombEnteredBurrowedFiresNothingAndGoesBackToMain()
         {
             controller.isBurrowed = true;
             Activate(ScorchlingLavaBomb_asset);
 
-            TickUntil(() => false);
+            int ended = TickUntil(() => !(machine.state is LavaBombChange));
 
+            Assert.Equal(2, ended);
             Assert.Empty(ProjectileManager.instance.shots);
-            Assert.IsType<LavaBombChange>(machine.state);
         }
 
         [Fact]
-        public void TimedBurrowStopsBurrowsAfterOneSecondAndBreachesWhereItStandsAfterFour()
+        public void TimedBurrowStopsBurrowsAfterOneSecondAndBreachesAtItsTargetAfterFour()
         {
             var motor = scorchling.GetComponent<CharacterMotor>();
             motor.walkSpeedPenaltyCoefficient = 1f;
@@ -186,7 +186,7 @@ namespace SeekerEnemiesTweaks.Tests
             Assert.Equal(fresh.breachToBurrow + fresh.crackToBreachTime, breach.breachToBurrow);
             Assert.Equal(fresh.burrowToEndOfTime + breach.breachToBurrow, breach.burrowToEndOfTime);
             Assert.Equal(breach.breachToBurrow, body.aimTimer);
-            Assert.Equal(new Vector3(5f, 0f, 5f), breach.breachPosition);
+            Assert.Equal(target.transform.position, breach.breachPosition);
             Assert.Equal(breach.breachPosition, body.transform.position);
             Assert.Equal(0f, motor.walkSpeedPenaltyCoefficient);
             Assert.False(controller.teleportPermission);
