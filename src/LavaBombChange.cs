@@ -101,15 +101,15 @@ namespace SeekerEnemiesTweaks
         public void Spit()
         {
             int raycastMask = LayerIndex.world.mask | LayerIndex.entityPrecise.mask;
-            Transform child = base.characterBody.modelLocator.modelTransform.GetComponent<ChildLocator>().FindChild("MuzzleFire");
-            Ray ray = new Ray(child.position, child.forward);
+            Transform muzzle = base.characterBody.modelLocator.modelTransform.GetComponent<ChildLocator>().FindChild("MuzzleFire");
+            Ray ray = new Ray(muzzle.position, muzzle.forward);
             Ray aimRay = new Ray(ray.origin, Vector3.up);
-            bool flag = false;
-            Vector3 vector = Vector3.zero;
+            bool hasAimPoint = false;
+            Vector3 aimPoint = Vector3.zero;
             if ((bool)target)
             {
-                vector = target.transform.position;
-                flag = true;
+                aimPoint = target.transform.position;
+                hasAimPoint = true;
             }
             else
             {
@@ -124,45 +124,45 @@ namespace SeekerEnemiesTweaks
                 HurtBox hurtBox = bullseyeSearch.GetResults().FirstOrDefault();
                 if ((bool)hurtBox)
                 {
-                    vector = hurtBox.transform.position;
-                    flag = true;
+                    aimPoint = hurtBox.transform.position;
+                    hasAimPoint = true;
                 }
                 else if (Physics.Raycast(ray, out var hitInfo, 1000f, raycastMask, QueryTriggerInteraction.Ignore))
                 {
-                    vector = hitInfo.point;
-                    flag = true;
+                    aimPoint = hitInfo.point;
+                    hasAimPoint = true;
                 }
             }
 
-            float num = projectileVelocity;
-            if (flag)
+            float speed = projectileVelocity;
+            if (hasAimPoint)
             {
                 // The horizontal distance is clamped to at least minimumDistance, so a target 6
                 // units away is aimed as if 15 away: horizontal speed 15 / 1.2 = 12.5, and the
                 // bomb lands past it. The vertical speed is computed from the same timeToTarget
                 // and the height difference, so both parts of the arc finish together.
-                Vector3 vector2 = vector - aimRay.origin;
-                Vector2 horizontal = new Vector2(vector2.x, vector2.z);
-                float num2 = horizontal.magnitude;
-                Vector2 vector3 = horizontal / num2;
-                if (num2 < minimumDistance)
+                Vector3 toAimPoint = aimPoint - aimRay.origin;
+                Vector2 horizontal = new Vector2(toAimPoint.x, toAimPoint.z);
+                float horizontalDistance = horizontal.magnitude;
+                Vector2 horizontalDirection = horizontal / horizontalDistance;
+                if (horizontalDistance < minimumDistance)
                 {
-                    num2 = minimumDistance;
+                    horizontalDistance = minimumDistance;
                 }
 
-                float num3 = Trajectory.CalculateInitialYSpeed(timeToTarget, vector2.y);
-                float num4 = num2 / timeToTarget;
-                Vector3 vector4 = new Vector3(vector3.x * num4, num3, vector3.y * num4);
+                float verticalSpeed = Trajectory.CalculateInitialYSpeed(timeToTarget, toAimPoint.y);
+                float horizontalSpeed = horizontalDistance / timeToTarget;
+                Vector3 velocity = new Vector3(horizontalDirection.x * horizontalSpeed, verticalSpeed, horizontalDirection.y * horizontalSpeed);
                 // The speed override is the magnitude of the full velocity and the rotation points
                 // along it, so the projectile leaves with exactly this velocity.
-                num = vector4.magnitude;
-                aimRay.direction = vector4;
+                speed = velocity.magnitude;
+                aimRay.direction = velocity;
             }
 
             Quaternion rotation = Util.QuaternionSafeLookRotation(aimRay.direction);
             // Damage is damageStat times the static coefficient, 1, and the crit is rolled against
             // critStat.
-            ProjectileManager.instance.FireProjectileWithoutDamageType(EntityStates.Scorchling.ScorchlingLavaBomb.mortarProjectilePrefab, aimRay.origin, rotation, base.gameObject, damageStat * mortarDamageCoefficient, 0f, Util.CheckRoll(critStat, base.characterBody.master), DamageColorIndex.Default, null, num);
+            ProjectileManager.instance.FireProjectileWithoutDamageType(EntityStates.Scorchling.ScorchlingLavaBomb.mortarProjectilePrefab, aimRay.origin, rotation, base.gameObject, damageStat * mortarDamageCoefficient, 0f, Util.CheckRoll(critStat, base.characterBody.master), DamageColorIndex.Default, null, speed);
         }
         public override void OnExit()
         {
