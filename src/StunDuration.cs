@@ -52,13 +52,12 @@ namespace SeekerEnemiesTweaks
             {
                 return;
             }
-            RaycastHit raycastHit = default(RaycastHit);
             // The whirlwind is forced only when neither whirlwind state is running or queued, no
             // world lies within 50 units below, and the Body machine allows a Vehicle-priority
             // interrupt.
             if ((!(_weaponStateMachine.state is WhirlwindWarmUp) && !(_weaponStateMachine.state is WhirlWindPersuitCycle) 
                 && !(_weaponStateMachine.nextState is WhirlwindWarmUp) && !(_weaponStateMachine.nextState is WhirlWindPersuitCycle)) 
-                && !Physics.Raycast(base.transform.position, Vector3.down, out raycastHit, 50f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore) 
+                && !Physics.Raycast(base.transform.position, Vector3.down, out _, 50f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore) 
                 && _bodyStateMachine.CanInterruptState(InterruptPriority.Vehicle))
             {
                 _weaponStateMachine.SetInterruptState(new WhirlwindWarmUp(), InterruptPriority.Vehicle);
@@ -73,7 +72,7 @@ namespace SeekerEnemiesTweaks
             {
                 if (stunned)
                 {
-                    stunCooldown = 5f;
+                    stunCooldown = maxStunCooldown;
                     if (TryGetComponent<SetStateOnHurt>(out var stateOnHurt))
                     {
                         stateOnHurt.canBeStunned = false;
@@ -89,9 +88,9 @@ namespace SeekerEnemiesTweaks
             if (!(_weaponStateMachine.state is WhirlwindWarmUp && !(_weaponStateMachine.state is WhirlWindPersuitCycle) && !(_weaponStateMachine.nextState is WhirlwindWarmUp))
                 || _weaponStateMachine.nextState is WhirlWindPersuitCycle)
             {
-                if (stunCooldown > 0f && stunCooldown - Time.fixedDeltaTime <= 0f && TryGetComponent<SetStateOnHurt>(out var stateOnHurt2))
+                if (stunCooldown > 0f && stunCooldown - Time.fixedDeltaTime <= 0f && TryGetComponent<SetStateOnHurt>(out var stateOnHurt))
                 {
-                    stateOnHurt2.canBeStunned = true;
+                    stateOnHurt.canBeStunned = true;
                 }
                 stunCooldown -= Time.fixedDeltaTime;
             }
