@@ -62,18 +62,18 @@ namespace SeekerEnemiesTweaks
         /// </summary>
         public static bool TryModifyFieldValue<T>(EntityStateConfiguration entityStateConfiguration, string fieldName, T value)
         {
-            ref GeneralSerializer.SerializedField reference = ref entityStateConfiguration.serializedFieldsCollection.GetOrCreateField(fieldName);
-            System.Type typeFromHandle = typeof(T);
-            if ((bool)reference.fieldValue.objectValue && reference.fieldValue.objectValue.GetType().IsAssignableFrom(typeFromHandle))
+            ref GeneralSerializer.SerializedField serializedField = ref entityStateConfiguration.serializedFieldsCollection.GetOrCreateField(fieldName);
+            System.Type valueType = typeof(T);
+            if ((bool)serializedField.fieldValue.objectValue && serializedField.fieldValue.objectValue.GetType().IsAssignableFrom(valueType))
             {
-                reference.fieldValue.objectValue = value as UnityEngine.Object;
+                serializedField.fieldValue.objectValue = value as UnityEngine.Object;
                 return true;
             }
             // Values that the string serializer handles, such as numbers, are stored as text in
             // stringValue rather than as an object reference.
-            if (reference.fieldValue.stringValue != null && GeneralSerializer.StringSerializer.CanSerializeType(typeFromHandle))
+            if (serializedField.fieldValue.stringValue != null && GeneralSerializer.StringSerializer.CanSerializeType(valueType))
             {
-                reference.fieldValue.stringValue = GeneralSerializer.StringSerializer.Serialize(typeFromHandle, value);
+                serializedField.fieldValue.stringValue = GeneralSerializer.StringSerializer.Serialize(valueType, value);
                 return true;
             }
             return false;
@@ -86,11 +86,10 @@ namespace SeekerEnemiesTweaks
         /// </summary>
         public void Awake()
         {
-            bool flag = false;
             // Registers TimedBurrow and LavaBombChange as entity states in the game's content,
             // which they need before they can serve as skill activation states.
-            ContentAddition.AddEntityState<TimedBurrow>(out flag);
-            ContentAddition.AddEntityState<LavaBombChange>(out flag);
+            ContentAddition.AddEntityState<TimedBurrow>(out _);
+            ContentAddition.AddEntityState<LavaBombChange>(out _);
 
             // Every scorchling spawned from this prefab gets ScorchlingGrounding, which pulls it
             // down hard on each physics tick.
@@ -131,13 +130,13 @@ namespace SeekerEnemiesTweaks
 
             // The bool cast is Unity's liveness check, so a missing prefab or body skips the stat
             // edits instead of throwing.
-            if ((bool)scorchlingBody && scorchlingBody.TryGetComponent<CharacterBody>(out var component))
+            if ((bool)scorchlingBody && scorchlingBody.TryGetComponent<CharacterBody>(out var scorchlingCharacterBody))
             {
-                component.baseMoveSpeed = 35f;
-                component.baseMaxHealth = 450f;
-                component.levelMaxHealth = 110f;
-                component.levelDamage = 3f;
-                component.baseAcceleration = 180f;
+                scorchlingCharacterBody.baseMoveSpeed = 35f;
+                scorchlingCharacterBody.baseMaxHealth = 450f;
+                scorchlingCharacterBody.levelMaxHealth = 110f;
+                scorchlingCharacterBody.levelDamage = 3f;
+                scorchlingCharacterBody.baseAcceleration = 180f;
             }
 
             EntityStateConfiguration breach = Addressables.LoadAssetAsync<EntityStateConfiguration>(RoR2_DLC2_Scorchling.EntityStates_Scorchling_Breach_asset).WaitForCompletion();
@@ -151,11 +150,11 @@ namespace SeekerEnemiesTweaks
 
             childCredit.directorCreditCost = 45;
 
-            if ((bool)childBody && childBody.TryGetComponent<CharacterBody>(out var component2))
+            if ((bool)childBody && childBody.TryGetComponent<CharacterBody>(out var childCharacterBody))
             {
-                component2.baseMoveSpeed = 13f;
-                component2.baseMaxHealth = 210f;
-                component2.levelMaxHealth = 52f;
+                childCharacterBody.baseMoveSpeed = 13f;
+                childCharacterBody.baseMaxHealth = 210f;
+                childCharacterBody.levelMaxHealth = 52f;
             }
 
             EntityStateConfiguration sparkBall = Addressables.LoadAssetAsync<EntityStateConfiguration>(RoR2_DLC2_Child.EntityStates_ChildMonster_FireTrackingSparkBall_asset).WaitForCompletion();
@@ -165,9 +164,9 @@ namespace SeekerEnemiesTweaks
 
             // Only acceleration changes on the halcyonite body; its health and speed keep the
             // prefab's values.
-            if ((bool)halcyoniteBody && halcyoniteBody.TryGetComponent<CharacterBody>(out var component3))
+            if ((bool)halcyoniteBody && halcyoniteBody.TryGetComponent<CharacterBody>(out var halcyoniteCharacterBody))
             {
-                component3.baseAcceleration = 22f;
+                halcyoniteCharacterBody.baseAcceleration = 22f;
             }
 
             EntityStateConfiguration triLaser = Addressables.LoadAssetAsync<EntityStateConfiguration>(RoR2_DLC2_Halcyonite.EntityStates_HalcyoniteMonster_TriLaser_asset).WaitForCompletion();
@@ -194,22 +193,22 @@ namespace SeekerEnemiesTweaks
                 {
                     // Find looks up a child of the model transform by name. If a hitbox is missing
                     // it returns null, and only that edit is skipped.
-                    Transform hitbox = locator.modelTransform.Find("HitboxGoldenSlash");
-                    Transform hitbox2 = locator.modelTransform.Find("HitboxGoldenSwipe");
+                    Transform goldenSlashHitbox = locator.modelTransform.Find("HitboxGoldenSlash");
+                    Transform goldenSwipeHitbox = locator.modelTransform.Find("HitboxGoldenSwipe");
 
-                    if ((bool)hitbox)
+                    if ((bool)goldenSlashHitbox)
                     {
                         // A wide, flat box 15 across, 0.5 tall and 11 deep, raised 1 unit and
                         // moved 2 units forward in model space.
-                        hitbox.localScale = new Vector3(15f, 0.5f, 11f);
-                        hitbox.localPosition = new Vector3(0, 1, 2);
+                        goldenSlashHitbox.localScale = new Vector3(15f, 0.5f, 11f);
+                        goldenSlashHitbox.localPosition = new Vector3(0, 1, 2);
                     }
 
-                    if ((bool)hitbox2)
+                    if ((bool)goldenSwipeHitbox)
                     {
                         // Only the scale changes here: a narrow, tall box 2 wide, 6 high and 13
                         // long.
-                        hitbox2.localScale = new Vector3(2f, 6f, 13f);
+                        goldenSwipeHitbox.localScale = new Vector3(2f, 6f, 13f);
                     }
                 }
             };
