@@ -117,7 +117,7 @@ namespace SeekerEnemiesTweaks
             On.RoR2.ChildMonsterController.RegisterTeleport += DisableInvincibility;
             On.ScorchlingController.Burrow += Burrow;
             On.EntityStates.ChildMonster.Frolic.OnEnter += DisableArmor;
-            On.EntityStates.Scorchling.ScorchlingBreach.OnEnter += OnEnter;
+            On.EntityStates.Scorchling.ScorchlingBreach.OnEnter += ScorchlingBreach_OnEnter;
             On.EntityStates.Halcyonite.TriLaser.FireTriLaser += TriLaserMinDistance;
             On.EntityStates.Halcyonite.WhirlwindWarmUp.OnEnter += WhirlwindWarmUp_OnEnter;
             On.EntityStates.Halcyonite.WhirlwindWarmUp.OnExit += WhirlwindWarmUp_OnExit;
@@ -383,16 +383,16 @@ namespace SeekerEnemiesTweaks
         /// timing, stops walking, holds aim, teleports the body where it has authority, shows the
         /// crack effect and then blocks further teleports.
         /// </summary>
-        public static void OnEnter(On.EntityStates.Scorchling.ScorchlingBreach.orig_OnEnter orig, EntityStates.Scorchling.ScorchlingBreach self)
+        public static void ScorchlingBreach_OnEnter(On.EntityStates.Scorchling.ScorchlingBreach.orig_OnEnter orig, EntityStates.Scorchling.ScorchlingBreach self)
         {
             self.amServer = NetworkServer.active;
             self.scorchlingController = self.characterBody.GetComponent<ScorchlingController>();
-            TargetingAndPredictionController component = self.GetComponent<TargetingAndPredictionController>();
+            TargetingAndPredictionController targetingController = self.GetComponent<TargetingAndPredictionController>();
             Util.PlaySound(self.preBreachSoundString, self.gameObject);
             if (self.amServer)
             {
-                HurtBox targetHurtBox = component.GetTargetHurtBox();
-                CharacterBody characterBody = ((bool)targetHurtBox && (bool)targetHurtBox.healthComponent) ? targetHurtBox.healthComponent.body : null;
+                HurtBox targetHurtBox = targetingController.GetTargetHurtBox();
+                CharacterBody targetBody = ((bool)targetHurtBox && (bool)targetHurtBox.healthComponent) ? targetHurtBox.healthComponent.body : null;
                 // Each timing is accumulated from the one before. With
                 // proceedImmediatelyToLavaBomb set, breachToBurrow becomes 1 plus
                 // crackToBreachTime, and burrowToEndOfTime then grows by that total, so it counts
@@ -405,9 +405,9 @@ namespace SeekerEnemiesTweaks
                 self.breachToBurrow += self.crackToBreachTime;
                 self.burrowToEndOfTime += self.breachToBurrow;
                 self.breachPosition = self.characterBody.footPosition;
-                if (!self.proceedImmediatelyToLavaBomb && (bool)characterBody)
+                if (!self.proceedImmediatelyToLavaBomb && (bool)targetBody)
                 {
-                    self.breachPosition = characterBody.footPosition;
+                    self.breachPosition = targetBody.footPosition;
                 }
 
                 if ((bool)self.characterMotor)
