@@ -499,8 +499,8 @@ namespace SeekerEnemiesTweaks
         /// </summary>
         private void BurrowSkill()
         {
-            var BurrowSkillSync = AssetAsyncReferenceManager<SkillDef>.LoadAsset(new AssetReferenceT<SkillDef>(RoR2_DLC2_Scorchling.ScorchlingEnsureBurrow_asset));
-            BurrowSkillSync.Completed += x =>
+            var BurrowSkillAsync = AssetAsyncReferenceManager<SkillDef>.LoadAsset(new AssetReferenceT<SkillDef>(RoR2_DLC2_Scorchling.ScorchlingEnsureBurrow_asset));
+            BurrowSkillAsync.Completed += x =>
             {
                 SkillDef BurrowSkill = x.Result;
 
@@ -570,12 +570,12 @@ namespace SeekerEnemiesTweaks
             var ScorchlingMasterAsync = AssetAsyncReferenceManager<GameObject>.LoadAsset(new AssetReferenceT<GameObject>(RoR2_DLC2_Scorchling.ScorchlingMaster_prefab));
             ScorchlingMasterAsync.Completed += x =>
             {
-                AISkillDriver[] AISkillDriver = x.Result.GetComponents<AISkillDriver>();
+                AISkillDriver[] skillDrivers = x.Result.GetComponents<AISkillDriver>();
                 // The BaseAI components come from the same GameObject as the first driver, which
                 // is the master prefab itself.
-                BaseAI[] BaseAI = AISkillDriver[0].GetComponents<BaseAI>();
+                BaseAI[] baseAIs = skillDrivers[0].GetComponents<BaseAI>();
 
-                foreach (AISkillDriver skill in AISkillDriver)
+                foreach (AISkillDriver skill in skillDrivers)
                 {
                     if (skill.customName == "LavaBomb")
                     {
@@ -594,7 +594,7 @@ namespace SeekerEnemiesTweaks
                     }
                 }
 
-                foreach (BaseAI baseAI in BaseAI)
+                foreach (BaseAI baseAI in baseAIs)
                 {
                     // xrayVision is set on every BaseAI of the master, while the lava bomb driver
                     // above still requires line of sight for both selection and activation.
@@ -609,9 +609,9 @@ namespace SeekerEnemiesTweaks
             ScorchlingBodyAsync.Completed += x =>
             {
                 // Covers every SetStateOnHurt on the body, in case there is more than one.
-                SetStateOnHurt[] SetStateOnHurt = x.Result.GetComponents<SetStateOnHurt>();
+                SetStateOnHurt[] setStateOnHurts = x.Result.GetComponents<SetStateOnHurt>();
 
-                foreach (SetStateOnHurt set in SetStateOnHurt)
+                foreach (SetStateOnHurt set in setStateOnHurts)
                 {
                     set.hitThreshold = 0.35f;
                 }
@@ -628,9 +628,9 @@ namespace SeekerEnemiesTweaks
             var ChildMasterAsync = AssetAsyncReferenceManager<GameObject>.LoadAsset(new AssetReferenceT<GameObject>(RoR2_DLC2_Child.ChildMaster_prefab));
             ChildMasterAsync.Completed += x =>
             {
-                AISkillDriver[] AISkillDriver = x.Result.GetComponents<AISkillDriver>();
+                AISkillDriver[] skillDrivers = x.Result.GetComponents<AISkillDriver>();
 
-                foreach (AISkillDriver skill in AISkillDriver)
+                foreach (AISkillDriver skill in skillDrivers)
                 {
                     if (skill.customName == "FireSparkBall")
                     {
@@ -642,9 +642,9 @@ namespace SeekerEnemiesTweaks
             var SparkBallAsync = AssetAsyncReferenceManager<GameObject>.LoadAsset(new AssetReferenceT<GameObject>(RoR2_DLC2_Child.ChildTrackingSparkBall_prefab));
             SparkBallAsync.Completed += x =>
             {
-                ProjectileSimple[] ProjectileSimple = x.Result.GetComponents<ProjectileSimple>();
+                ProjectileSimple[] projectileSimples = x.Result.GetComponents<ProjectileSimple>();
 
-                foreach (ProjectileSimple simple in ProjectileSimple)
+                foreach (ProjectileSimple simple in projectileSimples)
                 {
                     simple.lifetime = 5f;
                     simple.desiredForwardSpeed = 20f;
@@ -657,9 +657,9 @@ namespace SeekerEnemiesTweaks
             var HalcyoniteAsync = AssetAsyncReferenceManager<GameObject>.LoadAsset(new AssetReferenceT<GameObject>(RoR2_DLC2_Halcyonite.HalcyoniteMaster_prefab));
             HalcyoniteAsync.Completed += x =>
             {
-                AISkillDriver[] AISkillDriver = x.Result.GetComponents<AISkillDriver>();
+                AISkillDriver[] skillDrivers = x.Result.GetComponents<AISkillDriver>();
 
-                foreach (AISkillDriver skill in AISkillDriver)
+                foreach (AISkillDriver skill in skillDrivers)
                 {
                     if (skill.customName == "Golden Swipe")
                     {
