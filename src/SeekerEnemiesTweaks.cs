@@ -590,7 +590,6 @@ namespace SeekerEnemiesTweaks
                     {
                         skill.selectionRequiresOnGround = false;
                         skill.activationRequiresAimConfirmation = false;
-                        skill.selectionRequiresOnGround = false;
                     }
                 }
 
