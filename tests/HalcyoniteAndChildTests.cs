@@ -1,5 +1,5 @@
-// Jobs 11 to 17: StunDuration and the hooks on the halcyonite, the child and the shrine, run on the
-// body prefabs that the plugin loaded, with time passing only through the engine's tick.
+// StunDuration and the hooks on the halcyonite, the child and the shrine, run on the body prefabs
+// that the plugin loaded, with time passing only through the engine's tick.
 using System;
 using System.Linq;
 using EntityStates;

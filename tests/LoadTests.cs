@@ -1,4 +1,4 @@
-// Jobs 1 to 5: what the plugin's construction and Awake change in the game's assets.
+// What the plugin's construction and Awake change in the game's assets.
 using System.Linq;
 using EntityStates;
 using R2API;

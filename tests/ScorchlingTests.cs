@@ -1,5 +1,5 @@
-// Jobs 6 to 10: the scorchling's lava bomb, timed burrow, burrow, breach entry and grounding, run
-// on the body prefab that the plugin loaded, with time passing only through the engine's tick.
+// The scorchling's lava bomb, timed burrow, burrow, breach entry and grounding, run on the body
+// prefab that the plugin loaded, with time passing only through the engine's tick.
 using System;
 using System.Collections.Generic;
 using EntityStates;
